@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class Seat : MonoBehaviour
+{
+	[Header("Seat Properties")]
+	public int seatIndex;
+	public bool isTaken;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class HomeView : MonoBehaviour {
+	public void OnJoinGameClicked() {
+		NetworkManager.Instance.JoinRoom();
+	}
+}
