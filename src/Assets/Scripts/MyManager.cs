@@ -1,6 +1,7 @@
 using ExitGames.Client.Photon;
 using System.Collections;
 using UnityEngine;
+using Hashtable = ExitGames.Client.Photon.Hashtable;
 
 public class MyManager : MonoBehaviour
 {
