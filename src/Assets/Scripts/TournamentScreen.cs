@@ -11,6 +11,9 @@ public class TournamentScreen : MonoBehaviour {
 	public GameObject RegisterTournamentScreen, RegisterButton;
 	public Text txt_numOfRegisteredPlayersInTournament, txt_tournamentWinPrize, txt_startTime,txt_tournamentName, txt_alreadyRegistered;
 
+	void Awake () {
+		Instance = this;
+	}
 
 	void OnEnable()
 	{
