@@ -1245,9 +1245,9 @@ public class PlayersManager : MonoBehaviour
     {
         if (isCard0Joker)
         {
-            card0_weight = allPlayers[playerIndex].cardsInHand[2].card_weight;
-            card1_weight = allPlayers[playerIndex].cardsInHand[1].card_weight;
-            card2_weight = allPlayers[playerIndex].cardsInHand[1].card_weight;
+            card0_weight = allPlayers[playerIndex].cardsInHand[1].card_weight;
+            card1_weight = allPlayers[playerIndex].cardsInHand[2].card_weight;
+            card2_weight = allPlayers[playerIndex].cardsInHand[2].card_weight;
 
             return true;
         }
