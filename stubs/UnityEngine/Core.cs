@@ -69,7 +69,7 @@ namespace UnityEngine
 	{
 		public static float Floor(float f) => (float)Math.Floor(f);
 
-		public static float Clamp01(float t) => t < 0 ? 0 : t > 1 ? 1 : t;
+		internal static float Clamp01(float t) => t < 0 ? 0 : t > 1 ? 1 : t;
 
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 	}
@@ -169,13 +169,16 @@ namespace UnityEngine
 		public Color color = Color.white;
 	}
 
+	// nothing is drawn: the effect has no state that the game reads
 	public class ParticleSystem : Component
 	{
-		public bool isPlaying;
+		public void Play()
+		{
+		}
 
-		public void Play() => isPlaying = true;
-
-		public void Stop() => isPlaying = false;
+		public void Stop()
+		{
+		}
 	}
 
 	public struct Keyframe

@@ -188,11 +188,7 @@ namespace UnityEngine
 		public Vector3 localEulerAngles;
 		public Vector3 localScale = Vector3.one;
 
-		public Transform parent
-		{
-			get { return parentTransform; }
-			set { SetParent(value); }
-		}
+		public Transform parent => parentTransform;
 
 		public void SetParent(Transform newParent)
 		{
