@@ -1,28 +1,20 @@
 // Jobs 6-12 (profile, avatar, settings, daily spin, shop, tournaments, private tables) and the rules they rest on.
 using System.Collections.Generic;
-using Firebase.Database;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
 public class MenuTests
 {
-	static string uid;
-
 	// A registered user whose database entries the agents' console then edits; the next start signs in.
 	static void SignedIn(Dictionary<string, object> data = null)
 	{
 		Game.Start();
 		Game.Register("Vikram", "vikram@example.com", "secret1", "+919000");
-		uid = UserLogin.Instance.userId;
 		foreach (KeyValuePair<string, object> entry in data ?? new Dictionary<string, object>())
-			Set(entry.Key.Replace("<uid>", uid), entry.Value);
+			TableTests.Set(entry.Key, entry.Value);
 		Restart();
 	}
-
-	static void Set(string path, object value) => FirebaseDatabase.DefaultInstance.GetReference(path).SetValueAsync(value);
-
-	static object Db(string path) => AccountTests.Db(path.Replace("<uid>", uid));
 
 	static void Restart()
 	{
@@ -85,7 +77,7 @@ public class MenuTests
 	{
 		SignedIn();
 		Game.Do("open AvatarSelectionScreen", "AvatarSelectionScreen.OnClickAvatarButton 5", "AvatarSelectionScreen.OnClickSave");
-		Assert.Equal("5", Db("users/<uid>/avatarindex"));
+		Assert.Equal("5", TableTests.Db("users/<uid>/avatarindex"));
 		Assert.Equal("avatar 5", MainMenu.Instance.img_AvatarIcon.sprite.name);
 		Assert.False(Game.Object("AvatarSelectionScreen").activeSelf);
 
@@ -118,10 +110,10 @@ public class MenuTests
 		Game.Do("open SpinWheel", "SpinWheelManager.OnClickSpinButton");
 		Game.Frames(16f);
 
-		int prize = int.Parse((string)Db("users/<uid>/bluechips")) - 300000;
+		int prize = int.Parse((string)TableTests.Db("users/<uid>/bluechips")) - 300000;
 		Assert.Contains(prize, SpinWheelManager.Instance.prize);
 		Assert.Contains("Prize: " + prize, Game.Output);
-		Assert.IsType<long>(Db("users/<uid>/lastspintime"));
+		Assert.IsType<long>(TableTests.Db("users/<uid>/lastspintime"));
 		Assert.False(SpinWheelManager.Instance.spinButton.interactable);
 		Assert.StartsWith("Next Spin Available In : 23 : 59", SpinWheelManager.Instance.SpintimeleftText.text);
 
@@ -151,7 +143,7 @@ public class MenuTests
 		SignedIn();
 		Game.Do("open Shop", "IAPManager.BuyConsumable 0");
 		Assert.Contains("PurchaseFailureReason: PaymentDeclined", Game.Output);
-		Assert.Equal("300000", Db("users/<uid>/bluechips"));
+		Assert.Equal("300000", TableTests.Db("users/<uid>/bluechips"));
 		Assert.Equal("300000", DataManager.Instance.ud.blueChips);
 	}
 
@@ -163,7 +155,7 @@ public class MenuTests
 		try
 		{
 			Game.Do("open Shop", "IAPManager.BuyConsumable 0", "IAPManager.BuyConsumable 1");
-			Assert.Equal("17800000", Db("users/<uid>/bluechips"));
+			Assert.Equal("17800000", TableTests.Db("users/<uid>/bluechips"));
 
 			Game.Do("close Shop", "open TournamentScreen", "TournamentScreen.OnClickTournamentButton 0", "TournamentScreen.OnClick_RegisterInTournament");
 		}
@@ -171,8 +163,8 @@ public class MenuTests
 		{
 			UnityPurchasing.AcceptPaymentsInTest(false);
 		}
-		Assert.Contains(uid, ((Dictionary<string, object>)Db("tournaments/t1/registered")).Values);
-		Assert.Equal("1", Db("users/<uid>/tournaments/t1/currentround"));
+		Assert.Contains(TableTests.Uid, ((Dictionary<string, object>)TableTests.Db("tournaments/t1/registered")).Values);
+		Assert.Equal("1", TableTests.Db("users/<uid>/tournaments/t1/currentround"));
 		Assert.False(TournamentScreen.Instance.RegisterButton.activeSelf);
 		Game.Do("close RegisterTournamentScreen", "TournamentScreen.OnClickTournamentButton 0");
 		Assert.True(TournamentScreen.Instance.txt_alreadyRegistered.gameObject.activeSelf);
@@ -195,7 +187,7 @@ public class MenuTests
 
 		Game.Do("TournamentScreen.OnClick_RegisterInTournament");
 		Assert.Contains("PaymentDeclined", Game.Output);
-		Assert.Equal(2, ((Dictionary<string, object>)Db("tournaments/t1/registered")).Count);
+		Assert.Equal(2, ((Dictionary<string, object>)TableTests.Db("tournaments/t1/registered")).Count);
 
 		Game.Do("close RegisterTournamentScreen", "TournamentScreen.OnClickTournamentButton 1");
 		Assert.False(TournamentScreen.Instance.RegisterButton.activeSelf);
