@@ -68,7 +68,7 @@ public static class Host
 			EngineLoop.Run(() => EngineLoop.Broadcast("OnApplicationFocus", bool.Parse(words[1])));
 		else if ((words[0] == "open" || words[0] == "close") && words.Length == 2)
 			SetActive(words[1], words[0] == "open");
-		else if (words.Length >= 3 && words[1] == "=")
+		else if (words.Length >= 2 && words[1] == "=")
 			Type(words[0], line.Substring(line.IndexOf('=') + 1).Trim());
 		else if (words[0].Contains('.'))
 			Click(words[0], words.Skip(1).ToArray());
@@ -111,8 +111,16 @@ public static class Host
 			EngineLoop.Run(() => go.GetComponent<Slider>().value = float.Parse(value, CultureInfo.InvariantCulture));
 	}
 
+	// runs the call only through a shown, interactable button wired to it, as a user's click would
 	static void Click(string target, string[] args)
 	{
+		string call = string.Join(" ", args.Prepend(target));
+		Button[] buttons = All(false).Select(g => g.GetComponent<Button>()).Where(b => b != null && Scenes.clicks.GetValueOrDefault(b) == call).ToArray();
+		if (!buttons.Any(b => b.gameObject.activeInHierarchy && b.interactable))
+		{
+			Console.WriteLine(buttons.Length == 0 ? "no button makes " + call : "[" + buttons[0].gameObject.name + "] can't be clicked");
+			return;
+		}
 		string typeName = target.Substring(0, target.IndexOf('.'));
 		string methodName = target.Substring(target.IndexOf('.') + 1);
 		MonoBehaviour behaviour = All(true).SelectMany(g => g.GetComponents<MonoBehaviour>()).FirstOrDefault(b => b.GetType().Name == typeName);

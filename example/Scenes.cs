@@ -2,6 +2,7 @@
 // the objects, their components and the references between them, with blank placeholder sprites
 // named after what they stand for ("K of spades", "card back", "avatar 5").
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -12,6 +13,9 @@ public static class Scenes
 	static readonly string[] ranks = { "2", "3", "4", "5", "6", "7", "8", "9", "10", "J", "Q", "K", "A" };
 	static readonly string[] suits = { "spades", "hearts", "diamonds", "clubs" };
 	static readonly string[] soundNames = { "click", "chips", "win", "myTurn", "otherTurn", "notification", "message", "seatTaken", "cardDeal" };
+
+	// the call that clicking each button makes, as its On Click list in the scene named it
+	public static readonly Dictionary<Button, string> clicks = new Dictionary<Button, string>();
 
 	public static void Register()
 	{
@@ -38,7 +42,7 @@ public static class Scenes
 	}
 
 	static Sprite S(string name) => new Sprite { name = name };
-	static Button Btn(string name, GameObject parent, bool active = true) => Add<Button>(name, parent, active);
+	static Button Btn(string name, GameObject parent, string click = null, bool active = true) => With(Add<Button>(name, parent, active), b => { if (click != null) clicks[b] = click; });
 	static InputField Field(string name, GameObject parent) => Add<InputField>(name, parent);
 	static Text Label(string name, GameObject parent, string text = "", bool active = true) => With(Add<Text>(name, parent, active), t => t.text = text);
 	static Image Img(string name, GameObject parent, Sprite sprite, bool active = true) => With(Add<Image>(name, parent, active), i => i.sprite = sprite);
@@ -69,6 +73,8 @@ public static class Scenes
 
 	static void BuildMainScene()
 	{
+		clicks.Clear();
+
 		// ---------- sprites ----------
 		Sprite[] avatarSprites = Enumerable.Range(0, 20).Select(i => S("avatar " + i)).ToArray();
 		Sprite[] cardSprites = Enumerable.Range(0, 52).Select(i => S(ranks[i % 13] + " of " + suits[i / 13])).ToArray();
@@ -119,7 +125,7 @@ public static class Scenes
 		GameObject signIn = Make("SignInPanel", loginGo);
 		login.inf_loginEmail = Field("inf_loginEmail", signIn);
 		login.inf_loginPassword = Field("inf_loginPassword", signIn);
-		Btn("SignInButton", signIn);
+		Btn("SignInButton", signIn, "UserLogin.OnClick_SignIn");
 		Btn("CreateAccountButton", signIn);
 		Btn("ForgotPasswordButton", signIn);
 
@@ -128,21 +134,21 @@ public static class Scenes
 		login.inf_email = Field("inf_email", register);
 		login.inf_password = Field("inf_password", register);
 		login.inf_phoneNumber = Field("inf_phoneNumber", register);
-		Btn("SendOTPButton", register);
+		Btn("SendOTPButton", register, "UserLogin.OnClick_SendOTP");
 		login.inf_otp = Field("inf_otp", register);
-		Btn("VerifyOTPButton", register);
+		Btn("VerifyOTPButton", register, "UserLogin.OnClick_VerifyOTP");
 		login.txt_otpScreen = Label("txt_otpScreen", register);
 
 		GameObject forgot = login.ForgotPasswordOTPPanel = Panel("ForgotPasswordOTPPanel", loginGo);
 		login.inf_forgotPhoneNumber = Field("inf_forgotPhoneNumber", forgot);
-		Btn("ForgotSendOTPButton", forgot);
+		Btn("ForgotSendOTPButton", forgot, "UserLogin.OnClick_ForgotPasswordSendOTP");
 		login.inf_forgotOtp = Field("inf_forgotOtp", forgot);
-		Btn("ForgotVerifyOTPButton", forgot);
+		Btn("ForgotVerifyOTPButton", forgot, "UserLogin.OnClick_ForgotPasswordVerifyOTP");
 		login.invalid_forgetpassword_otp = Label("invalid_forgetpassword_otp", forgot, "", false);
 
 		GameObject newPassword = login.NewPasswordPanel = Make("NewPasswordPanel", loginGo, false);
 		login.inf_newPassword = Field("inf_newPassword", newPassword);
-		login.btn_updateNewPassword = Btn("btn_updateNewPassword", newPassword);
+		login.btn_updateNewPassword = Btn("btn_updateNewPassword", newPassword, "UserLogin.OnClick_UpdatePassword");
 
 		GameObject loginFailed = login.LoginFailed = Panel("LoginFailed", loginGo);
 		login.txt_LoginfailReason = Label("txt_LoginfailReason", loginFailed);
@@ -162,13 +168,14 @@ public static class Scenes
 		mainMenu.public_rotate = Make("public_rotate", Btn("PublicTablesButton", menuView).gameObject).transform;
 		mainMenu.private_rotate = Make("private_rotate", Btn("PrivateTablesButton", menuView).gameObject).transform;
 		mainMenu.tournament_rotate = Make("tournament_rotate", Btn("TournamentsButton", menuView).gameObject).transform;
-		foreach (string name in new[] { "DailySpinButton", "ShopButton", "AvatarButton", "SettingsButton", "QuitButton" })
+		foreach (string name in new[] { "DailySpinButton", "ShopButton", "AvatarButton", "SettingsButton" })
 			Btn(name, menuView);
+		Btn("QuitButton", menuView, "MainMenu.OnClick_QuitButton");
 
 		// shop
 		GameObject shop = Panel("Shop", canvas);
-		Btn("BuyChips_0", shop);
-		Btn("BuyChips_1", shop);
+		Btn("BuyChips_0", shop, "IAPManager.BuyConsumable 0");
+		Btn("BuyChips_1", shop, "IAPManager.BuyConsumable 1");
 
 		// public tables
 		GameObject publicGo = Panel("PublicTablesScreen", canvas);
@@ -179,7 +186,7 @@ public static class Scenes
 		publicTables.sliderContent = (RectTransform)sliderContent.transform;
 		publicTables.sliderElements = new GameObject[publicTables.roomBootValues.Length];
 		for (int i = 0; i < publicTables.roomBootValues.Length; i++) {
-			GameObject room = Btn("PublicRoom_" + i, sliderContent).gameObject;
+			GameObject room = Btn("PublicRoom_" + i, sliderContent, "PublicTablesScreen.OnClickPublicRoomButton " + i).gameObject;
 			Label("bootValue", room, "Boot " + publicTables.roomBootValues[i]);
 			publicTables.sliderElements[i] = room;
 		}
@@ -195,7 +202,7 @@ public static class Scenes
 		mainMenu.agentObjects = new GameObject[5];
 		Sprite agentIcon = S("agent icon");
 		for (int i = 0; i < 5; i++) {
-			GameObject agent = Btn("Agent_" + i, agentContent, false).gameObject;
+			GameObject agent = Btn("Agent_" + i, agentContent, "PrivateTableScreen.OnClickAgentButton " + i, false).gameObject;
 			Img("agentIcon", agent, agentIcon);
 			GameObject dataFields = Make("dataFields", agent);
 			Label("txt_agentName", dataFields);
@@ -207,7 +214,7 @@ public static class Scenes
 		privateTables.agentsTables = new GameObject[6];
 		privateTables.txt_agentTablesBootValue = new Text[6];
 		for (int i = 0; i < 6; i++) {
-			privateTables.agentsTables[i] = Btn("AgentTable_" + i, privateTables.Tables_agentsContainer, false).gameObject;
+			privateTables.agentsTables[i] = Btn("AgentTable_" + i, privateTables.Tables_agentsContainer, "PrivateTableScreen.OnClickPrivateTable " + i, false).gameObject;
 			privateTables.txt_agentTablesBootValue[i] = Label("txt_agentTablesBootValue", privateTables.agentsTables[i]);
 		}
 
@@ -218,7 +225,7 @@ public static class Scenes
 		tournaments.tournamentsButtons = new GameObject[3];
 		tournaments.tournamentNames = new Text[3];
 		for (int i = 0; i < 3; i++) {
-			GameObject button = Btn("Tournament_" + i, tournamentGo, false).gameObject;
+			GameObject button = Btn("Tournament_" + i, tournamentGo, "TournamentScreen.OnClickTournamentButton " + i, false).gameObject;
 			tournaments.tournamentNames[i] = Label("tournamentName_" + i, button);
 			tournaments.tournamentsButtons[i] = button;
 		}
@@ -227,7 +234,7 @@ public static class Scenes
 		tournaments.txt_numOfRegisteredPlayersInTournament = Label("txt_numOfRegisteredPlayersInTournament", registerTournament);
 		tournaments.txt_tournamentWinPrize = Label("txt_tournamentWinPrize", registerTournament);
 		tournaments.txt_startTime = Label("txt_startTime", registerTournament);
-		tournaments.RegisterButton = Btn("RegisterButton", registerTournament).gameObject;
+		tournaments.RegisterButton = Btn("RegisterButton", registerTournament, "TournamentScreen.OnClick_RegisterInTournament").gameObject;
 		tournaments.txt_alreadyRegistered = Label("txt_alreadyRegistered", registerTournament, "Already registered", false);
 
 		// settings
@@ -256,9 +263,9 @@ public static class Scenes
 		avatarSelection.avatarBg = new Image[avatarSprites.Length];
 		for (int i = 0; i < avatarSprites.Length; i++) {
 			avatarSelection.avatarBg[i] = Img("Avatar_" + i, avatarGo, avatarSprites[i]);
-			avatarSelection.avatarBg[i].gameObject.AddComponent<Button>();
+			clicks[avatarSelection.avatarBg[i].gameObject.AddComponent<Button>()] = "AvatarSelectionScreen.OnClickAvatarButton " + i;
 		}
-		Btn("SaveAvatarButton", avatarGo);
+		Btn("SaveAvatarButton", avatarGo, "AvatarSelectionScreen.OnClickSave");
 		avatarSelection.mainMenuAvatar = mainMenu.img_AvatarIcon;
 
 		// daily spin
@@ -268,7 +275,7 @@ public static class Scenes
 		spin.prize.AddRange(new[] { 1000, 2000, 3000, 4000, 8000, 20000, 50000, 75000, 10000, 4000, 8000, 50000 });
 		spin.spinner = Img("spinner", spinGo, S("spin wheel")).transform;
 		spin.SpintimeleftText = Label("SpintimeleftText", spinGo);
-		spin.spinButton = Btn("spinButton", spinGo);
+		spin.spinButton = Btn("spinButton", spinGo, "SpinWheelManager.OnClickSpinButton");
 		spin.WinPanel = Make("WinPanel", spinGo, false);
 		spin.WinItemText = Label("WinItemText", spin.WinPanel);
 		spin.mainMenuChips = mainMenu.txt_blueChips;
@@ -330,7 +337,7 @@ public static class Scenes
 		for (int i = 0; i < 8; i++) {
 			GameObject seatGo = Make("Seat " + i, seats);
 			seatGo.transform.localPosition = AroundTable(i, 4f);
-			seatGo.AddComponent<Button>();
+			clicks[seatGo.AddComponent<Button>()] = "SeatsManager.OnSeatClicked " + i;
 			seatsManager.allSeats[i] = seatGo.AddComponent<Seat>();
 			seatsManager.allSeats[i].seatIndex = i;
 
@@ -369,14 +376,14 @@ public static class Scenes
 		GameObject controlsGo = Make("GameControlsView", gameViewGo, false);
 		GameControlsView controls = controlsGo.AddComponent<GameControlsView>();
 		gameView.GameControlsView = controls;
-		controls.Button_pack = Btn("Button_pack", controlsGo);
-		controls.Button_sideShow = Btn("Button_sideShow", controlsGo);
-		controls.Button_show = Btn("Button_show", controlsGo);
+		controls.Button_pack = Btn("Button_pack", controlsGo, "GameControlsView.Pack");
+		controls.Button_sideShow = Btn("Button_sideShow", controlsGo, "GameControlsView.SideShow");
+		controls.Button_show = Btn("Button_show", controlsGo, "GameControlsView.Show");
 		controls.Text_typeOfPlay = Label("Text_typeOfPlay", controlsGo, "Blind");
-		controls.Button_minusPlayAmount = Btn("Button_minusPlayAmount", controlsGo);
+		controls.Button_minusPlayAmount = Btn("Button_minusPlayAmount", controlsGo, "GameControlsView.MinusMoveAmount");
 		controls.Text_playAmount = Label("Text_playAmount", controlsGo, "0");
-		controls.Button_plusPlayAmount = Btn("Button_plusPlayAmount", controlsGo);
-		controls.Button_makePlay = Btn("Button_makePlay", controlsGo);
+		controls.Button_plusPlayAmount = Btn("Button_plusPlayAmount", controlsGo, "GameControlsView.PlusMoveAmount");
+		controls.Button_makePlay = Btn("Button_makePlay", controlsGo, "GameControlsView.MakeMove");
 		controls.Button_makePlay.gameObject.AddComponent<Image>().sprite = spritesManager.sprite_blindButton;
 
 		gameView.text_playingChips = Label("text_playingChips", gameViewGo, "0");
@@ -390,13 +397,13 @@ public static class Scenes
 			gameView.myDisplayCards[k] = Img("myDisplayCard_" + k, myCards, cardBack);
 			gameView.myDisplayCards[k].transform.localPosition = gameView.displayCardPositions[k].localPosition;
 		}
-		gameView.button_SeeCards = Btn("button_SeeCards", myCards);
+		gameView.button_SeeCards = Btn("button_SeeCards", myCards, "GameView.SeeCards");
 
 		gameView.go_waitingPanel = Make("go_waitingPanel", gameViewGo, false);
 		gameView.text_waitingPaneltext = Label("text_waitingPaneltext", gameView.go_waitingPanel, "Waiting for players...");
 
-		Btn("MenuButton", gameViewGo);
+		Btn("MenuButton", gameViewGo, "GameView.OnClick_MenuButton");
 		gameView.menuPanel = Make("menuPanel", gameViewGo, false);
-		Btn("LeaveButton", gameView.menuPanel);
+		Btn("LeaveButton", gameView.menuPanel, "GameView.LeaveRoom");
 	}
 }

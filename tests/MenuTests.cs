@@ -116,6 +116,9 @@ public class MenuTests
 		Assert.IsType<long>(TableTests.Db("users/<uid>/lastspintime"));
 		Assert.False(SpinWheelManager.Instance.spinButton.interactable);
 		Assert.StartsWith("Next Spin Available In : 23 : 59", SpinWheelManager.Instance.SpintimeleftText.text);
+		Game.Do("SpinWheelManager.OnClickSpinButton");
+		Game.Frames(16f);
+		Assert.Equal((300000 + prize).ToString(), TableTests.Db("users/<uid>/bluechips"));
 
 		Restart();
 		Game.Do("open SpinWheel");

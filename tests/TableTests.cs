@@ -124,6 +124,9 @@ public class TableTests
 			Assert.Equal(SpritesManager.Instance.allCardsFrontSides[mine[k].frontSideSpriteIndex], UIManager.Instance.GameView.myDisplayCards[k].sprite);
 		Assert.Equal("Chaal", Text("Text_typeOfPlay"));
 		Assert.Equal("20", Text("Text_playAmount"));
+		// three of us in: no show button, so no show
+		Game.Do("GameControlsView.Show");
+		Assert.True(MyTurn);
 
 		// the chaal doubled is more than my 35 chips: all in
 		Game.Do("GameControlsView.PlusMoveAmount");
