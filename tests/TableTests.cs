@@ -31,11 +31,11 @@ public class TableTests
 		Game.Do("open PublicTablesScreen", "PublicTablesScreen.OnClickPublicRoomButton " + room);
 	}
 
-	// Boot 100, me at seat 2 and bots seated at 0 and 5 through NetworkManager's own call (the 5 s bot timer stopped),
-	// up to the first turn of the round, which is mine.
-	public static void AtTable()
+	// Boot 100 (or the room given), me at seat 2 and bots seated at 0 and 5 through NetworkManager's own call (the 5 s bot
+	// timer stopped), up to the first turn of the round, which is mine, so no bot has packed yet.
+	public static void AtTable(int room = 3, string chips = null)
 	{
-		AtPublicTable(3);
+		AtPublicTable(room, chips);
 		Game.Do("SeatsManager.OnSeatClicked 2");
 		NetworkManager.Instance.StopAllCoroutines();
 		NetworkManager.Instance.FillBotSeatOnNetwork(0);
@@ -107,9 +107,7 @@ public class TableTests
 	[Fact]
 	public void OnMyTurnISeeMyCardsSetTheAmountAndMakeMyMove()
 	{
-		AtPublicTable(0, "45");
-		Game.Do("SeatsManager.OnSeatClicked 2");
-		Until(() => MyTurn);
+		AtTable(0, "45");
 		Assert.Equal("Blind", Text("Text_typeOfPlay"));
 		Assert.Equal("10", Text("Text_playAmount"));
 		Game.Do("GameControlsView.PlusMoveAmount");
