@@ -46,10 +46,12 @@ public class MenuTests
 		Dictionary<string, object> data = TwoAgents;
 		data["users/<uid>/bluechips"] = "25000000";
 		data["users/<uid>/avatarindex"] = "3";
+		data["users/<uid>/level"] = "2500";
 		SignedIn(data);
 
 		Assert.Equal("2.50 Cr", MainMenu.Instance.txt_blueChips.text);
 		Assert.Equal("Vikram", MainMenu.Instance.txt_playerName.text);
+		Assert.Equal("2500", MainMenu.Instance.txt_level.text);
 		Assert.Equal("avatar 3", MainMenu.Instance.img_AvatarIcon.sprite.name);
 		Game.Do("open PrivateTableScreen");
 		Assert.Contains("txt_agentName: Raj\ntxt_redChipsLabel: Red Chips :\ntxt_agentRedChips: 400\n[Agent_1]\nagentIcon: agent icon\ntxt_agentName: Sunil", Game.Screen.Replace("\r", ""));

@@ -28,6 +28,7 @@ public class MainMenu : MonoBehaviour {
 		else
 			txt_blueChips.text = tempBlueChipsDB.ToString();
 		txt_playerName.text =  DataManager.Instance.ud.playerName;
+		txt_level.text = DataManager.Instance.ud.level;
 		int avatarIndex = int.Parse (DataManager.Instance.ud.avatarIndex);
 		if (avatarIndex >= 0 && avatarIndex <= 19)
 			img_AvatarIcon.sprite = StaticObjects.Instance.avatarIcons [avatarIndex];
