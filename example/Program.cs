@@ -62,10 +62,10 @@ public static class Host
 			return 0;
 		if (words[0] == "show")
 			Console.Write(Show());
-		else if (words[0] == "wait" && words.Length == 2)
-			return double.Parse(words[1], CultureInfo.InvariantCulture);
-		else if (words[0] == "focus" && words.Length == 2)
-			EngineLoop.Run(() => EngineLoop.Broadcast("OnApplicationFocus", bool.Parse(words[1])));
+		else if (words[0] == "wait" && words.Length == 2 && double.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out double seconds))
+			return seconds;
+		else if (words[0] == "focus" && words.Length == 2 && bool.TryParse(words[1], out bool focus))
+			EngineLoop.Run(() => EngineLoop.Broadcast("OnApplicationFocus", focus));
 		else if ((words[0] == "open" || words[0] == "close") && words.Length == 2)
 			SetActive(words[1], words[0] == "open");
 		else if (words.Length >= 2 && words[1] == "=")

@@ -1,5 +1,6 @@
 // Jobs 1-5: start, register, sign in, auto sign-in, forgot password.
 using System.Collections.Generic;
+using System.IO;
 using Firebase.Database;
 using UnityEngine;
 using Xunit;
@@ -23,6 +24,11 @@ public class AccountTests
 		Assert.Equal(0f, SoundManager.Instance.sounds[0].volume);
 		Assert.Equal(1f, SoundManager.Instance.bgMusic.volume);
 		Assert.False(UIManager.Instance.MainMenuCanvas.activeSelf);
+
+		// a mistyped line is answered, and the host goes on
+		Game.Do("wait soon", "focus maybe");
+		Assert.Contains("? wait soon", Game.Output);
+		Assert.Contains("? focus maybe", Game.Output);
 	}
 
 	[Fact]
@@ -71,6 +77,14 @@ public class AccountTests
 		Game.SignIn("ravi@example.com", "wrong");
 		Assert.Equal("Invalid Login, please try again.", UserLogin.Instance.txt_LoginfailReason.text);
 		Assert.False(UIManager.Instance.MainMenuCanvas.activeSelf);
+
+		// the user's data can't be read: the failure is shown and the loading screen closes
+		string db = Path.Combine(Game.Data, "database.json"), saved = File.ReadAllText(db);
+		File.WriteAllText(db, "{");
+		Game.SignIn("ravi@example.com", "pass123");
+		Assert.Equal("Login Failed, please try again later !", UserLogin.Instance.txt_LoginfailReason.text);
+		Assert.False(UserLogin.Instance.loadingScreen.activeSelf);
+		File.WriteAllText(db, saved);
 
 		Game.SignIn("ravi@example.com", "pass123");
 		Assert.True((long)Db("users/" + uid + "/lastlogintime") > 1);

@@ -25,6 +25,9 @@ namespace UnityEngine
 
 		public static IEnumerable<GameObject> Roots => roots.ToArray();
 
+		// the loop's scheduler: what runs on it runs on the main thread at the next frame
+		internal static TaskScheduler Scheduler => scheduler;
+
 		public static void RegisterScene(string name, Action build)
 		{
 			scenes[name] = build;

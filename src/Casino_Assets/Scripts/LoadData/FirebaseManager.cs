@@ -1,6 +1,7 @@
 using Firebase;
 using Firebase.Auth;
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase.Unity.Editor;
 using System;
 using System.Collections.Generic;
@@ -30,7 +31,7 @@ public class FirebaseManager : MonoBehaviour
         }
         else if (Instance != this)
         {
-            Destroy(Instance);
+            Destroy(this);
         }
 
         FirebaseEditorExtensions.SetEditorDatabaseUrl(FirebaseApp.DefaultInstance,
@@ -92,7 +93,7 @@ public class FirebaseManager : MonoBehaviour
 
         credentials = phoneAuthProvider.GetCredential(phoneVerificationId, verificationOTPcode);
 
-        auth.SignInWithCredentialAsync(credentials).ContinueWith(task =>
+        auth.SignInWithCredentialAsync(credentials).ContinueWithOnMainThread(task =>
         {
             if (task.IsFaulted)
             {
@@ -116,7 +117,7 @@ public class FirebaseManager : MonoBehaviour
     {
         credentials = EmailAuthProvider.GetCredential(UserLogin.Instance.email, UserLogin.Instance.password);
 
-        auth.CurrentUser.LinkWithCredentialAsync(credentials).ContinueWith(task =>
+        auth.CurrentUser.LinkWithCredentialAsync(credentials).ContinueWithOnMainThread(task =>
         {
             if (task.IsCanceled)
             {
@@ -141,7 +142,7 @@ public class FirebaseManager : MonoBehaviour
         UserLogin.Instance.loadingScreen.SetActive(true);
         credentials = EmailAuthProvider.GetCredential(UserLogin.Instance.email, UserLogin.Instance.password);
 
-        auth.SignInWithCredentialAsync(credentials).ContinueWith(task =>
+        auth.SignInWithCredentialAsync(credentials).ContinueWithOnMainThread(task =>
         {
             if (task.IsCanceled)
             {
@@ -202,11 +203,11 @@ public class FirebaseManager : MonoBehaviour
     public void GetUserFromDB()
     {
         DatabaseReference userRef = FirebaseDatabase.DefaultInstance.GetReference("users/" + UserLogin.Instance.userId);
-        userRef.GetValueAsync().ContinueWith(task =>
+        userRef.GetValueAsync().ContinueWithOnMainThread(task =>
         {
             if (task.IsFaulted)
             {
-
+                UserLogin.Instance.OnLoginFailed("Login Failed, please try again later !", false);
             }
             else if (task.IsCompleted)
             {
@@ -230,11 +231,11 @@ public class FirebaseManager : MonoBehaviour
         }
         else
         {
-            userRef.GetValueAsync().ContinueWith(task =>
+            userRef.GetValueAsync().ContinueWithOnMainThread(task =>
             {
                 if (task.IsFaulted)
                 {
-
+                    UserLogin.Instance.OnLoginFailed("Login Failed, please try again later !", false);
                 }
                 else if (task.IsCompleted)
                 {
@@ -277,7 +278,7 @@ public class FirebaseManager : MonoBehaviour
         string path = "agents/" + agentId + "/tables";
         DatabaseReference agentTables = FirebaseDatabase.DefaultInstance.GetReference(path);
         Debug.Log(agentTables);
-        agentTables.GetValueAsync().ContinueWith(task =>
+        agentTables.GetValueAsync().ContinueWithOnMainThread(task =>
         {
             if (task.IsFaulted)
             {
@@ -287,7 +288,9 @@ public class FirebaseManager : MonoBehaviour
             {
                 DataSnapshot snapshot = task.Result;
                 Debug.Log(task.Result);
-                List<object> agentData = snapshot.Value as List<object>;
+                List<object> agentData = snapshot.Value as List<object> ?? new List<object>();
+                if (snapshot.Value is Dictionary<string, object> tables)
+                    agentData.AddRange(tables.Values);
                 foreach(var v in agentData)
                 {
                     PrivateTableScreen.Instance.agentTableBootValues.Add(v.ToString());
@@ -300,7 +303,7 @@ public class FirebaseManager : MonoBehaviour
     // Get All Active Tournaments
     public void GetActiveTournaments()
     {
-        rootDBReference.Child("tournaments").GetValueAsync().ContinueWith(task =>
+        rootDBReference.Child("tournaments").GetValueAsync().ContinueWithOnMainThread(task =>
         {
             if (task.IsFaulted)
             {
@@ -323,7 +326,7 @@ public class FirebaseManager : MonoBehaviour
     // Get registered tournaments of user
     public void GetMyTournaments()
     {
-        rootDBReference.Child("users/" + USER_ID + "/tournaments").GetValueAsync().ContinueWith(task =>
+        rootDBReference.Child("users/" + USER_ID + "/tournaments").GetValueAsync().ContinueWithOnMainThread(task =>
         {
             if (task.IsFaulted)
             {
@@ -398,6 +401,8 @@ public class FirebaseManager : MonoBehaviour
             },
             verificationFailed: (error) =>
             {
+                UserLogin.Instance.txt_LoginfailReason.text = " Unable to send OTP" + error;
+                UserLogin.Instance.LoginFailed.gameObject.SetActive(true);
                 return;
             },
             codeSent: (id, token) =>
@@ -416,7 +421,7 @@ public class FirebaseManager : MonoBehaviour
 
         credentials = phoneAuthProvider.GetCredential(phoneVerificationId, verificationOTPcode);
 
-        auth.SignInWithCredentialAsync(credentials).ContinueWith(task =>
+        auth.SignInWithCredentialAsync(credentials).ContinueWithOnMainThread(task =>
         {
             if (task.IsFaulted)
             {
@@ -441,7 +446,7 @@ public class FirebaseManager : MonoBehaviour
 
         if (user != null)
         {
-            user.UpdatePasswordAsync(newPassword).ContinueWith(task =>
+            user.UpdatePasswordAsync(newPassword).ContinueWithOnMainThread(task =>
             {
                 if (task.IsCanceled)
                 {
