@@ -62,10 +62,10 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void ChipsAbbreviateAboveALakhAndACrore()
+	public void ChipsAbbreviateFromALakhAndACrore()
 	{
 		SignedIn();
-		string[,] cases = { { "100000", "100000" }, { "150000", "1.50 L" }, { "9999999", "100.00 L" }, { "25000000", "2.50 Cr" } };
+		string[,] cases = { { "100000", "1.00 L" }, { "150000", "1.50 L" }, { "9999999", "100.00 L" }, { "25000000", "2.50 Cr" } };
 		for (int i = 0; i < cases.GetLength(0); i++)
 		{
 			DataManager.Instance.ud.blueChips = cases[i, 0];
@@ -108,11 +108,12 @@ public class MenuTests
 	[Fact]
 	public void DailySpinAddsPrizeAndStartsCountdown()
 	{
-		SignedIn();
+		// tens of millions: each chip kept
+		SignedIn(Node("users/<uid>/bluechips", "25000001"));
 		Game.Do("open SpinWheel", "SpinWheelManager.OnClickSpinButton");
 		Game.Frames(16f);
 
-		int prize = int.Parse((string)TableTests.Db("users/<uid>/bluechips")) - 300000;
+		int prize = int.Parse((string)TableTests.Db("users/<uid>/bluechips")) - 25000001;
 		Assert.Contains(prize, SpinWheelManager.Instance.prize);
 		Assert.Contains("Prize: " + prize, Game.Output);
 		Assert.IsType<long>(TableTests.Db("users/<uid>/lastspintime"));
@@ -120,7 +121,7 @@ public class MenuTests
 		Assert.StartsWith("Next Spin Available In : 23 : 59", SpinWheelManager.Instance.SpintimeleftText.text);
 		Game.Do("SpinWheelManager.OnClickSpinButton");
 		Game.Frames(16f);
-		Assert.Equal((300000 + prize).ToString(), TableTests.Db("users/<uid>/bluechips"));
+		Assert.Equal((25000001 + prize).ToString(), TableTests.Db("users/<uid>/bluechips"));
 
 		Restart();
 		Game.Do("open SpinWheel");
@@ -217,6 +218,16 @@ public class MenuTests
 	public void PrivateTableJoinsBelowTheAgentsRedChips()
 	{
 		SignedIn(TwoAgents);
+		// an agent with no tables shows none; tables kept as a map (the first one deleted) show those left
+		Game.Do("open PrivateTableScreen", "PrivateTableScreen.OnClickAgentButton 1");
+		Assert.DoesNotContain("NullReferenceException", Game.Output);
+		Assert.Empty(PrivateTableScreen.Instance.agentTableBootValues);
+		TableTests.Set("agents/agentB/tables", Node("1", 200, "2", 700));
+		Game.Do("close PrivateTableScreen", "open PrivateTableScreen", "PrivateTableScreen.OnClickAgentButton 1");
+		Assert.Equal(new List<string> { "200", "700" }, PrivateTableScreen.Instance.agentTableBootValues);
+		Assert.Equal("Boot Value : 700", PrivateTableScreen.Instance.txt_agentTablesBootValue[1].text);
+		Game.Do("close PrivateTableScreen");
+
 		Game.Do("open PrivateTableScreen", "PrivateTableScreen.OnClickAgentButton 0");
 		Assert.Equal(new List<string> { "100", "500" }, PrivateTableScreen.Instance.agentTableBootValues);
 		Assert.Equal("Boot Value : 500", PrivateTableScreen.Instance.txt_agentTablesBootValue[1].text);

@@ -21,9 +21,9 @@ public class MainMenu : MonoBehaviour {
 		topPanel.SetActive (true);
 		txt_blueChips.text = "" + DataManager.Instance.ud.blueChips;
 		float tempBlueChipsDB = float.Parse (DataManager.Instance.ud.blueChips);
-		if(tempBlueChipsDB>10000000.00f)
+		if(tempBlueChipsDB>=10000000.00f)
 			txt_blueChips.text=(tempBlueChipsDB / 10000000.00f).ToString("F2") + " Cr";
-		else if(tempBlueChipsDB>100000.00f && tempBlueChipsDB< 10000000.00f)
+		else if(tempBlueChipsDB>=100000.00f && tempBlueChipsDB< 10000000.00f)
 			txt_blueChips.text=(tempBlueChipsDB / 100000.00f).ToString("F2") + " L";
 		else
 			txt_blueChips.text = tempBlueChipsDB.ToString();

@@ -153,7 +153,7 @@ public class SpinWheelManager : MonoBehaviour {
 		spinning = true;
 
 		float timer = 0.0f;
-		float startAngle = transform.eulerAngles.z;
+		float startAngle = spinner.transform.eulerAngles.z;
 		maxAngle = maxAngle - startAngle;
 
 		int animationCurveNumber = 0;
@@ -172,12 +172,12 @@ public class SpinWheelManager : MonoBehaviour {
 		Debug.Log ("Prize: " + prize [itemNumber]);
 		WinPanel.SetActive (true);
 		Debug.Log("blue chips : " + DataManager.Instance.ud.blueChips);
-		float tempBlueChips=float.Parse(DataManager.Instance.ud.blueChips);
+		double tempBlueChips=double.Parse(DataManager.Instance.ud.blueChips);
 		tempBlueChips = tempBlueChips + prize [itemNumber];
 		DataManager.Instance.ud.blueChips = ""+tempBlueChips;
-		if(tempBlueChips>10000000.00f)
+		if(tempBlueChips>=10000000.00f)
 			mainMenuChips.text=(tempBlueChips / 10000000.00f).ToString("F2") + " Cr";
-		else if(tempBlueChips>100000.00f && tempBlueChips< 10000000.00f)
+		else if(tempBlueChips>=100000.00f && tempBlueChips< 10000000.00f)
 			mainMenuChips.text=(tempBlueChips / 100000.00f).ToString("F2") + " L";
 		else
 			mainMenuChips.text = tempBlueChips.ToString();

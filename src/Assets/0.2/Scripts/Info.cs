@@ -46,12 +46,12 @@ public class Info : MonoBehaviour
 		string InrAbbr = chips.ToString();
 		if (GameManager.Instance.isPublicMatch)
 		{
-			if(chips > 10000000f)
+			if(chips >= 10000000f)
 			{
 				Debug.Log("values set to notation----------------");
 				InrAbbr = (chips / 10000000f).ToString("F2") + " Cr";
 			}
-			else if (chips > 100000f && chips < 10000000f)
+			else if (chips >= 100000f && chips < 10000000f)
 			{
 				InrAbbr = (chips / 100000f).ToString("F2") + " L";
 			}

@@ -152,11 +152,11 @@ public class DataManager : MonoBehaviour
     {
         // for every active tournament
         Debug.Log("here");
+        int counter = 0;
         foreach (KeyValuePair<string, object> t_singleData in data)
         {
             string tournamentID = t_singleData.Key;
             Dictionary<string, object> tournamentData = t_singleData.Value as Dictionary<string, object>;
-            int counter = 0;
             // These are Single Tournament Data
             foreach (KeyValuePair<string, object> singleTournamentdata in tournamentData)
             {
