@@ -63,6 +63,11 @@ public class RulesTests
 		Assert.Equal(W("5s 6h 7d"), W("2c 5h 6d"));
 		Assert.Equal(W("5h 9h Ah"), W("2s 5h 9h"));
 		Assert.Equal(W("5s 9h 9d"), W("2s 5h 9d"));
+		// a joker (the sevens) between the lowest card and an ace completes A-2-3, in mixed suits and in one suit
+		PM.jokerWeights = new[] { 7, 0, 0 };
+		Assert.Equal(W("2s 3h Ad"), W("2h 7s Ad"));
+		Assert.Equal(W("2s 3h Ad"), W("3h 7s Ad"));
+		Assert.Equal(W("2h 3h Ah"), W("3h 7h Ah"));
 	}
 
 	[Fact]
@@ -246,5 +251,28 @@ public class RulesTests
 		Game.Frames(4f);
 		Assert.Equal(chips, MyManager.Instance.playingChips);
 		Assert.Equal(PM.allPlayers[2].info.GetPlayerName() + " Won", GM.textmest_dealerAnnouncement.text);
+	}
+
+	[Fact]
+	public void ADisconnectLeavingOnePlayerInMakesThatPlayerTheWinner()
+	{
+		TableTests.AtTable();
+		// I pack; seat 5 has the turn when seat 0 leaves, and is the last one in
+		Game.Do("GameControlsView.Pack");
+		Assert.Equal(5, GM.currentTurnIndex);
+		Disconnect(0);
+		Assert.Equal(PM.allPlayers[5].info.GetPlayerName() + " Won", GM.textmest_dealerAnnouncement.text);
+	}
+
+	[Fact]
+	public void ANewMasterClientStartsTheRoundOfTwoSeatedPlayers()
+	{
+		TableTests.AtPublicTable(0);
+		// another player and I were seated under the old master client: this one started no bot timer
+		SeatsManager.Instance.SetSeatTaken(3, 0);
+		SeatsManager.Instance.SetSeatTaken(2, 0);
+		MyManager.Instance.OccuptSeat(2);
+		NM.OnMasterClientSwitched(PhotonNetwork.player);
+		Assert.True(GM.isRoundStarted);
 	}
 }

@@ -2,6 +2,7 @@
 // asserts what every round must show. Also the table helpers of RulesTests.
 using System;
 using System.Linq;
+using System.Threading.Tasks;
 using Firebase.Database;
 using UnityEngine;
 using Xunit;
@@ -102,6 +103,18 @@ public class TableTests
 		Game.Frames(1f);
 		Assert.InRange(GM.timeRemainingForCurrentTurn, left - 1.05f, left - 0.95f);
 		Assert.InRange(GM.image_turnTimer.fillAmount, 0.8f, 1f);
+
+		// a bot's seat is a free one of the table's seats; with every seat taken there is none (-1)
+		SeatsManager seats = SeatsManager.Instance;
+		seats.allSeats = seats.allSeats.Take(6).ToArray();
+		for (int i = 0; i < 6; i++)
+			seats.allSeats[i].isTaken = i < 5;
+		for (int k = 0; k < 20; k++)
+			Assert.Equal(5, seats.GetRandomEmptySeat());
+		seats.allSeats[5].isTaken = true;
+		Task<int> none = Task.Run(seats.GetRandomEmptySeat);
+		Assert.True(none.Wait(5000), "the search for a free seat never ends");
+		Assert.Equal(-1, none.Result);
 	}
 
 	[Fact]
@@ -133,6 +146,7 @@ public class TableTests
 		Assert.False(UIManager.Instance.GameView.GameControlsView.Button_show.interactable);
 		Game.Do("GameControlsView.MinusMoveAmount");
 		Assert.Equal("20", Text("Text_playAmount"));
+		Assert.True(UIManager.Instance.GameView.GameControlsView.Button_show.interactable);
 
 		float pots = Pots;
 		Game.Do("GameControlsView.MakeMove");

@@ -203,7 +203,6 @@ public class NetworkManager : PunBehaviour
                                                 "Nandita",
                                                 "Naouman",
                                                 "Neela",
-                                                "",
                                                 "Neelam",
                                                 "Neha",
                                                 "Nidrâ",
@@ -609,7 +608,7 @@ public class NetworkManager : PunBehaviour
                     }
                     else {
                         Debug.Log(6);
-                        if (GameManager.Instance.isPublicMatch) {
+                        if (GameManager.Instance.isPublicMatch && AddBotTimer != null) {
                             StopCoroutine(AddBotTimer);
                         }
                         // start round
@@ -1197,7 +1196,8 @@ public class NetworkManager : PunBehaviour
     /*              GAME VIEW                 */
 
     [PunRPC]
-    void RequestMasterClientToSeeCards(int playerIndex) {
+    void RequestMasterClientToSeeCards(int playerIndex, PhotonMessageInfo info) {
+        if (!IsPlayedBySender(playerIndex, info)) return;
         SeeCardsOnNetwork(playerIndex);
     }
 
@@ -1257,13 +1257,20 @@ public class NetworkManager : PunBehaviour
         PlayersManager.Instance.MoveChipsInPot(playerIndex);
     }
 
+    // the master client plays for the bots and on a turn's timeout; any other player only for its own seat
+    bool IsPlayedBySender(int playerIndex, PhotonMessageInfo info) {
+        return info.sender.IsMasterClient || (int)info.sender.CustomProperties["seatIndex"] == playerIndex;
+    }
+
     [PunRPC]
-    void RequestMasterClientToPack(int playerIndex) {
+    void RequestMasterClientToPack(int playerIndex, PhotonMessageInfo info) {
+        if (!IsPlayedBySender(playerIndex, info)) return;
         PackOnNetwork(playerIndex, false);
     }
 
     [PunRPC]
-    void RequestMasterClientToSideShow(int playerIndex) {
+    void RequestMasterClientToSideShow(int playerIndex, PhotonMessageInfo info) {
+        if (!IsPlayedBySender(playerIndex, info)) return;
         ShowDealerMessageOnSideShowOnNetwork(PlayersManager.Instance.GetPlayer(playerIndex).info.GetPlayerName());
         MakeMoveOnNetwork(playerIndex, GameManager.Instance.chaalValue, false, false, false);
         StartCoroutine(SideShowSequence(playerIndex));
@@ -1285,7 +1292,8 @@ public class NetworkManager : PunBehaviour
     }
 
     [PunRPC]
-    void RequestMasterClientToMakeMove(int playerIndex, float chipsPlayed, bool isBlind, bool isAllIn) {
+    void RequestMasterClientToMakeMove(int playerIndex, float chipsPlayed, bool isBlind, bool isAllIn, PhotonMessageInfo info) {
+        if (!IsPlayedBySender(playerIndex, info)) return;
         MakeMoveOnNetwork(playerIndex, chipsPlayed, isBlind, isAllIn, true);
     }
 
@@ -1362,8 +1370,9 @@ public class NetworkManager : PunBehaviour
                 if(PlayersManager.Instance.TotalUnpackedPlayers() == 1)
                 {
                     PlayersManager.Instance.list_allUnPackedPlayers.Clear();
-                    PlayersManager.Instance.list_allUnPackedPlayers.Add(PlayersManager.Instance.GetPlayer(MyManager.Instance.turnIndex));
-                    Instance.DeclareResultOnNetwork(PlayersManager.Instance.list_allUnPackedPlayers[0].index);
+                    PlayersManager.Instance.list_allUnPackedPlayers.Add(PlayersManager.Instance.GetPlayer(PlayersManager.Instance.GetLastPlayerNotPackedIndex()));
+                    if (PhotonNetwork.isMasterClient)
+                        Instance.DeclareResultOnNetwork(PlayersManager.Instance.list_allUnPackedPlayers[0].index);
                 }
             }
         }

@@ -70,9 +70,9 @@ public class SeatsManager : MonoBehaviour {
 	}
 
 	public int GetRandomEmptySeat() {
-		int randomSeatIndex = 0;
-		while (true) {
-			randomSeatIndex = Random.Range(0, 8);
+		int randomSeatIndex = -1;
+		while (GetNumberOfSeatsTaken() < allSeats.Length) {
+			randomSeatIndex = Random.Range(0, allSeats.Length);
 			if (!IsSeatTaken(randomSeatIndex)) {
 				break;
 			}

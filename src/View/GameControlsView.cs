@@ -112,6 +112,9 @@ public class GameControlsView : MonoBehaviour {
 			moveAmount = GameManager.Instance.chaalValue;
 		}
 
+		SetShowOptions();
+		CheckForAllIn();
+
 		Text_playAmount.text = moveAmount.ToString();
 	}
 

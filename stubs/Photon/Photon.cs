@@ -77,6 +77,8 @@ public class PhotonPlayer
 		ID = id;
 	}
 
+	public bool IsMasterClient => this == PhotonNetwork.masterClient;
+
 	public void SetCustomProperties(Hashtable propertiesToSet)
 	{
 		foreach (var property in propertiesToSet)
@@ -92,6 +94,17 @@ public class PhotonPlayer
 	public PhotonPlayer GetNext()
 	{
 		return null;
+	}
+}
+
+// what an RPC method whose last parameter is a PhotonMessageInfo is told of its call: the sender, here always this client
+public struct PhotonMessageInfo
+{
+	public readonly PhotonPlayer sender;
+
+	internal PhotonMessageInfo(PhotonPlayer sender)
+	{
+		this.sender = sender;
 	}
 }
 
@@ -188,13 +201,21 @@ public class PhotonView : UnityEngine.MonoBehaviour
 		{
 			foreach (MethodInfo method in behaviour.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 			{
-				if (method.Name == methodName && method.IsDefined(typeof(PunRPC)) && Fits(method.GetParameters(), parameters))
+				object[] args = WithInfo(method.GetParameters(), parameters);
+				if (method.Name == methodName && method.IsDefined(typeof(PunRPC)) && Fits(method.GetParameters(), args))
 				{
-					method.Invoke(behaviour, parameters.Length == 0 ? null : parameters);
+					method.Invoke(behaviour, args.Length == 0 ? null : args);
 					break;
 				}
 			}
 		}
+	}
+
+	static object[] WithInfo(ParameterInfo[] formal, object[] actual)
+	{
+		if (formal.Length == actual.Length + 1 && formal[formal.Length - 1].ParameterType == typeof(PhotonMessageInfo))
+			return actual.Append(new PhotonMessageInfo(PhotonNetwork.player)).ToArray();
+		return actual;
 	}
 
 	static bool Fits(ParameterInfo[] formal, object[] actual)

@@ -283,8 +283,9 @@ namespace UnityEngine
 
 		public void StopCoroutine(Coroutine coroutine)
 		{
-			if (coroutine != null)
-				coroutines.Remove(coroutine);
+			if (coroutine == null)
+				throw new NullReferenceException("routine is null");
+			coroutines.Remove(coroutine);
 		}
 
 		public void StopAllCoroutines()

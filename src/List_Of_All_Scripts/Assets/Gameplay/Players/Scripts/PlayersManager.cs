@@ -869,7 +869,7 @@ public class PlayersManager : MonoBehaviour
             if (allPlayers[playerIndex].cardsInHand[0].card_type == allPlayers[playerIndex].cardsInHand[2].card_type)
             {
                 if ((allPlayers[playerIndex].cardsInHand[0].card_weight == (2)
-                || allPlayers[playerIndex].cardsInHand[2].card_weight == (3))
+                || allPlayers[playerIndex].cardsInHand[0].card_weight == (3))
                 && (allPlayers[playerIndex].cardsInHand[2].card_weight == 14))
                 {
                     card0_weight = 2;
@@ -1050,40 +1050,36 @@ public class PlayersManager : MonoBehaviour
 
         else if (isCard1Joker)
         {
-            if (allPlayers[playerIndex].cardsInHand[0].card_type == allPlayers[playerIndex].cardsInHand[2].card_type)
+            if ((allPlayers[playerIndex].cardsInHand[0].card_weight == (2)
+            || (allPlayers[playerIndex].cardsInHand[0].card_weight == 3))
+            && (allPlayers[playerIndex].cardsInHand[2].card_weight == 14))
             {
+                card0_weight = 2;
+                card1_weight = 3;
+                card2_weight = 14;
 
-                if ((allPlayers[playerIndex].cardsInHand[0].card_weight == (2)
-                || (allPlayers[playerIndex].cardsInHand[2].card_weight == 3))
-                && (allPlayers[playerIndex].cardsInHand[2].card_weight == 14))
-                {
-                    card0_weight = 2;
-                    card1_weight = 3;
-                    card2_weight = 14;
+                return true;
+            }
 
-                    return true;
-                }
+            if (
+                allPlayers[playerIndex].cardsInHand[0].card_weight == (12)
+                && allPlayers[playerIndex].cardsInHand[2].card_weight == (14)
+                )
+            {
+                card0_weight = 12;
+                card1_weight = 13;
+                card2_weight = 14;
 
-                if (
-                    allPlayers[playerIndex].cardsInHand[0].card_weight == (12)
-                    && allPlayers[playerIndex].cardsInHand[2].card_weight == (14)
-                    )
-                {
-                    card0_weight = 12;
-                    card1_weight = 13;
-                    card2_weight = 14;
+                return true;
+            }
 
-                    return true;
-                }
+            if (allPlayers[playerIndex].cardsInHand[2].card_weight - allPlayers[playerIndex].cardsInHand[0].card_weight == 2)
+            {
+                card0_weight = allPlayers[playerIndex].cardsInHand[0].card_weight;
+                card1_weight = allPlayers[playerIndex].cardsInHand[0].card_weight + 1;
+                card2_weight = allPlayers[playerIndex].cardsInHand[2].card_weight;
 
-                if (allPlayers[playerIndex].cardsInHand[2].card_weight - allPlayers[playerIndex].cardsInHand[0].card_weight == 2)
-                {
-                    card0_weight = allPlayers[playerIndex].cardsInHand[0].card_weight;
-                    card1_weight = allPlayers[playerIndex].cardsInHand[0].card_weight + 1;
-                    card2_weight = allPlayers[playerIndex].cardsInHand[2].card_weight;
-
-                    return true;
-                }
+                return true;
             }
         }
 
