@@ -1,5 +1,5 @@
 // The rules under the table jobs: hand weights, side show, turn order, all-in side pots, payouts, the private
-// table's pot record, and another player's disconnect (job 20) reached through NetworkManager's own calls.
+// table's pot record, and another player's disconnect or a master switch (job 20) reached through NetworkManager's own calls.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
