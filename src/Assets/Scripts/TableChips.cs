@@ -14,7 +14,6 @@ public class TableChips : MonoBehaviour
 
 	IEnumerator MoveAllChipsTowardsPotOverTime()
 	{
-		float time = 0f;
 		for (int i = 0; i < spriteRenderer_allTableChips.Length; i++)
 		{
 			StartCoroutine(MoveAChipTowardsPotOverTime(i));
