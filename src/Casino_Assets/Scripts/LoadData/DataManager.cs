@@ -42,7 +42,7 @@ public class DataManager : MonoBehaviour
     {
         foreach (KeyValuePair<string, object> singleData in data)
         {
-            if (singleData.Key == "agents")
+            if (singleData.Key == UserDataKeys.agentKey)
             {
                 if (singleData.Value.ToString() != string.Empty)
                 {
@@ -61,7 +61,7 @@ public class DataManager : MonoBehaviour
                             string _key = a_d.Key.ToString();
                             string _value = a_d.Value.ToString();
 
-                            if (_key == "agentname")
+                            if (_key == UserDataKeys.agentNameKey)
                             {
                                 NewAgent.agentName = _value;
                                 Debug.Log(_value);

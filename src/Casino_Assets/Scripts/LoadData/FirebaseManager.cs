@@ -252,7 +252,7 @@ public class FirebaseManager : MonoBehaviour
                     // Get Password
                     foreach (KeyValuePair<string, object> singleData in UserData)
                     {
-                        if (singleData.Key == "password")
+                        if (singleData.Key == UserDataKeys.passwordKey)
                         {
                             UserLogin.Instance.password = singleData.Value.ToString();
                             break;
@@ -361,7 +361,7 @@ public class FirebaseManager : MonoBehaviour
     // call to save red chips of perticular agent
     public void SaveRedChipsUnderAgent(string agentId , string value)
     {
-        rootDBReference.Child("users").Child(USER_ID).Child("agents").Child(agentId).Child("redchips").SetValueAsync(value);
+        rootDBReference.Child("users").Child(USER_ID).Child(UserDataKeys.agentKey).Child(agentId).Child(UserDataKeys.agentRedChipsKey).SetValueAsync(value);
     }
 
     // save last spin time
@@ -463,7 +463,7 @@ public class FirebaseManager : MonoBehaviour
 
                 Debug.Log("Password updated successfully.");
 
-                rootDBReference.Child("users").Child(UserLogin.Instance.userId).Child("password").SetValueAsync(newPassword);
+                rootDBReference.Child("users").Child(UserLogin.Instance.userId).Child(UserDataKeys.passwordKey).SetValueAsync(newPassword);
                 UserLogin.Instance.email = user.Email;
                 UserLogin.Instance.password = newPassword;
                 UserLogin.Instance.loadingScreen.SetActive(true);

@@ -38,7 +38,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
         // Create a builder, first passing in a suite of Unity provided stores.
         var builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
 
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < Products.Length; i++)
         {
             builder.AddProduct(Products[i], ProductType.Consumable);
         }
