@@ -136,7 +136,7 @@ public class FirebaseManager : MonoBehaviour
         });
     }
 
-    // <<<<  ***  A: Email Sign In Function  ***  >>>>
+    // <<<<  ***  Email Sign In Function  ***  >>>>
     public void EmailSignIn()
     {
         UserLogin.Instance.loadingScreen.SetActive(true);
