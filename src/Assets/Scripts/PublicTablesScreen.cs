@@ -37,7 +37,6 @@ public class PublicTablesScreen : MonoBehaviour {
 		if (!PhotonNetwork.connectedAndReady) {
 			return;
 		}
-		float totalChips = GameManager.Instance.bootAmount * 100;
 		UIManager.Instance.LoadingScreen.SetActive (true);
 		NetworkManager.Instance.matchType = "public";
 		NetworkManager.Instance.bootValue = "" + roomBootValues [index];

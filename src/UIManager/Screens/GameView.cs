@@ -93,8 +93,6 @@ public class GameView : MonoBehaviour {
 		Vector3 leftCardFinalRotation = myDisplayCards[1].rectTransform.eulerAngles;
 		Vector3 rightCardFinalRotation = myDisplayCards[1].rectTransform.eulerAngles + new Vector3(0, 0, 360);
 
-		Vector3 finalRotation = myDisplayCards[1].rectTransform.eulerAngles;
-
 		float time = 0;
 		float rate = 0.3f;
 

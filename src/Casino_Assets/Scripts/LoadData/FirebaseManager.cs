@@ -131,7 +131,6 @@ public class FirebaseManager : MonoBehaviour
                 return;
             }
 
-            FirebaseUser newUser = task.Result;
             CreateUserInDB();
         });
     }
