@@ -1267,11 +1267,11 @@ public class PlayersManager : MonoBehaviour
         return false;
     }
 
-    float CalculateHandWeight(int card1_weight, int card2_weight, int card3_weight, float multipicationFactor)
+    float CalculateHandWeight(int card0_weight, int card1_weight, int card2_weight, float multipicationFactor)
     {
-        float weightInHand = card3_weight * multipicationFactor
-                          + card2_weight * 14
-                          + card1_weight;
+        float weightInHand = card2_weight * multipicationFactor
+                          + card1_weight * 14
+                          + card0_weight;
 
         return weightInHand;
     }
